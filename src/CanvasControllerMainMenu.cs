@@ -7,9 +7,9 @@ public class CanvasControllerMainMenu : CanvasController
     //Button Functions
     public void MissionsButton()
     {
-        // Menu buttons work only in NOT_ACTIVE, so taps during a run or while another menu owns
+        // Menu buttons work only in TITLE_SCREEN, so taps during a run or while another menu owns
         // the state are ignored.
-        if (GameManager.GameState == GameStates.NOT_ACTIVE)
+        if (GameManager.GameState == GameStates.TITLE_SCREEN)
         {
             missionsListCanvas.ButtonPushForMissionList();
         }
@@ -17,7 +17,7 @@ public class CanvasControllerMainMenu : CanvasController
 
     public void StartButton()
     {
-        if (GameManager.GameState == GameStates.NOT_ACTIVE)
+        if (GameManager.GameState == GameStates.TITLE_SCREEN)
         {
             // The menu is hidden and the game canvas shown before StartGame, so the run begins
             // with its display already up.
@@ -29,7 +29,7 @@ public class CanvasControllerMainMenu : CanvasController
 
     public void SettingsButton()
     {
-        if (GameManager.GameState == GameStates.NOT_ACTIVE)
+        if (GameManager.GameState == GameStates.TITLE_SCREEN)
         {
             uIManager.SetCanvasActive(CanvasTypes.SETTINGS, true);
         }
@@ -37,7 +37,7 @@ public class CanvasControllerMainMenu : CanvasController
 
     public void InfoButton()
     {
-        if (GameManager.GameState == GameStates.NOT_ACTIVE)
+        if (GameManager.GameState == GameStates.TITLE_SCREEN)
         {
             uIManager.SetCanvasActive(CanvasTypes.INFO, true);
         }
@@ -45,7 +45,7 @@ public class CanvasControllerMainMenu : CanvasController
 
     public void LeaderboardButton()
     {
-        if (GameManager.GameState == GameStates.NOT_ACTIVE)
+        if (GameManager.GameState == GameStates.TITLE_SCREEN)
         {
             uIManager.SetCanvasActive(CanvasTypes.LEADERBOARD, true);
         }
@@ -53,7 +53,7 @@ public class CanvasControllerMainMenu : CanvasController
 
     public void ShopButton()
     {
-        if (GameManager.GameState == GameStates.NOT_ACTIVE)
+        if (GameManager.GameState == GameStates.TITLE_SCREEN)
         {
             uIManager.SetCanvasActive(CanvasTypes.SHOP, true);
         }

@@ -1159,18 +1159,10 @@ public class SpawnManager : MonoBehaviour {
 
 		int filledParkwaySOId = 0;
 		bool leftSideIsOpposite = false;
-		// StaticSides is read from entry 0, not from the fill chosen below, so the mirroring
-		// decision for every stretch follows the first entry's setting.
-		if (filledParkwaySOs[filledParkwaySOId].StaticSides == false) {
-			if (Random.Range(0, 2) == 1) {
-				leftSideIsOpposite = true;
-			}
-		}
 
 		bool foundOne = false;
 		// The loop ends only when the picked index differs from lastSpawnedParkwayId, so a band
-		// holding a single index equal to the last one would loop forever. lastSpawnedParkwayId is
-		// never updated here, so in practice it only rejects index 0.
+		// holding a single index equal to the last one would loop forever.
 		while (!foundOne) {
 			// In solo test mode foundOne is set before the repeat check, so the same test fill may
 			// come up on consecutive stretches.
@@ -1193,6 +1185,14 @@ public class SpawnManager : MonoBehaviour {
 				if (!foundOne) {
 					foundOne = true;
 				}
+			}
+		}
+		lastSpawnedParkwayId = filledParkwaySOId;
+
+		// The chosen fill decides whether this stretch may be mirrored.
+		if (filledParkwaySOs[filledParkwaySOId].StaticSides == false) {
+			if (Random.Range(0, 2) == 1) {
+				leftSideIsOpposite = true;
 			}
 		}
 

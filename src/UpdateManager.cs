@@ -20,6 +20,7 @@ public class UpdateManager : MonoBehaviour
 
     [SerializeField] private CameraManager cameraManager;
     [SerializeField] private TutorialManager tutorialManager;
+    [SerializeField] private VehicleManager vehicleManager;
 
     private GameManager gameManager;
     private float fixedDeltaTime;
@@ -89,6 +90,7 @@ public class UpdateManager : MonoBehaviour
                 skyManager.UpdateTick(deltaTime);
                 worldCurveManager.UpdateTick(deltaTime);
                 cameraManager.UpdateTick(deltaTime);
+                vehicleManager.UpdateTick(deltaTime);
                 break;
             case GameStates.COUNTDOWN:
                 gameManager.HandleCountDown(deltaTime);

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The shop's three tabs.
+/// </summary>
+public enum ShopAreas
+{
+    UPGRADES,
+    CHARACTERS,
+    TOKENS
+}
