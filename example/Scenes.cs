@@ -49,7 +49,8 @@ public static class Scenes
         Manager<BackspaceHandler>();
         CameraManager cameraManager = Manager<CameraManager>();
         Manager<MissionManager>("allMissions", Serialized.Load<MissionHandlerSo>("Missions.json"));
-        PowerupManager powerupManager = Manager<PowerupManager>("allPowerupHandlers", Serialized.Load<PowerupHandlerSo>("Powerups.json"));
+        PowerupManager powerupManager = Manager<PowerupManager>("allPowerupHandlers", Serialized.Load<PowerupHandlerSo>("Powerups.json"),
+            "slowDownAmount", -10);
         SpawnManager spawnManager = Manager<SpawnManager>("filledParkwaySOs", Serialized.Load<FilledParkwaySo>("Fills.json"));
         Manager<ParkwayManager>();
         Manager<SkyManager>();

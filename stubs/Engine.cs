@@ -638,7 +638,12 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0";
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin-data");
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void Quit() => Engine.QuitRequested = true;
+        /// <summary>Like the engine, writes the saved prefs on the way out.</summary>
+        public static void Quit()
+        {
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save();
+            Engine.QuitRequested = true;
+        }
     }
 
     public static class Debug
