@@ -91,6 +91,12 @@ public class RunTests
         Parkway[] parkways = Object.FindObjectsOfType<Parkway>();
         float[] z = parkways.Select(p => p.transform.position.z).ToArray();
 
+        // Lane traffic drives toward the runner at the parkway's speed plus its own (30 m/s at least).
+        Transform car = Object.FindObjectsOfType<VehicleController>().First(v => v.transform.parent == null).transform;
+        float carZ = car.position.z;
+        game.Do("wait 0.5");
+        Assert.True(carZ - car.position.z > 14f, car.position.ToString());
+
         game.Do("swipe left", "wait 3");
 
         Assert.Equal(-1, Runner.CurrentLane);
