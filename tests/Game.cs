@@ -78,12 +78,9 @@ public sealed class Game : IDisposable
 
     public static GameStates State => GameManager.GameState;
 
-    /// <summary>Reads a value the game saved, from its file, as the next start would.</summary>
-    public int SavedInt(string key)
-    {
-        ObscuredPrefs.Save();
-        return ObscuredPrefs.GetInt(key, 0);
-    }
+    /// <summary>A number as it stands in the saved-data file (committed), where the next start reads it.</summary>
+    public int SavedInt(string key) =>
+        int.Parse(File.ReadAllLines(Path.Combine(SaveDir, "prefs.txt")).Select(l => l.Split('\t')).Single(f => f[0] == key)[1]);
 
     public void Dispose()
     {
