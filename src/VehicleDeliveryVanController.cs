@@ -105,13 +105,13 @@ public class VehicleDeliveryVanController : MonoBehaviour
         doorRightMoveTime = Random.Range(1f, 1.8f);
         doorLeftMoveTime = Random.Range(1f, 1.8f);
 
-        doorRight.rotation = Quaternion.identity;
-        doorRightStartingRotation = doorRight.rotation;
+        doorRight.localRotation = Quaternion.identity;
+        doorRightStartingRotation = doorRight.localRotation;
         doorRightEndingRotation = Quaternion.Euler(0, -140, 0);
         doorRightElapsedTime = 0f;
 
-        doorLeft.rotation = Quaternion.identity;
-        doorLeftStartingRotation = doorLeft.rotation;
+        doorLeft.localRotation = Quaternion.identity;
+        doorLeftStartingRotation = doorLeft.localRotation;
         doorLeftEndingRotation = Quaternion.Euler(0, 140, 0);
         doorLeftElapsedTime = 0f;
 
@@ -129,14 +129,14 @@ public class VehicleDeliveryVanController : MonoBehaviour
         if (isRight)
         {
             doorRightMoveTime = Random.Range(0.5f, 1.25f);
-            doorRightStartingRotation = doorRight.rotation;
+            doorRightStartingRotation = doorRight.localRotation;
             doorRightEndingRotation = Quaternion.Euler(0, Random.Range(-130f, -90f), 0);
             doorRightElapsedTime = 0f;
         }
         else
         {
             doorLeftMoveTime = Random.Range(0.5f, 1.25f);
-            doorLeftStartingRotation = doorLeft.rotation;
+            doorLeftStartingRotation = doorLeft.localRotation;
             doorLeftEndingRotation = Quaternion.Euler(0, Random.Range(90f, 130f), 0);
             doorLeftElapsedTime = 0f;
         }

@@ -117,12 +117,18 @@ public class VehicleManager : MonoBehaviour
 
     /// <summary>
     /// Down-lane speed is the parkway speed plus a fixed per-lane diff, negated. Parkway 20 with
-    /// diff 15 gives -35.
+    /// diff 15 gives -35. Up lanes keep their own speed.
     /// </summary>
     public void ParkwaySpeedUpdate(float inSpeed)
     {
         currentParkwaySpeed = inSpeed;
-        speedCar2 = -(currentParkwaySpeed + speedCar2Diff);
-        speedCar3 = -(currentParkwaySpeed + speedCar3Diff);
+        if (lane2DirectionDown == true)
+        {
+            speedCar2 = -(currentParkwaySpeed + speedCar2Diff);
+        }
+        if (lane3DirectionDown == true)
+        {
+            speedCar3 = -(currentParkwaySpeed + speedCar3Diff);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>Rules the jobs rest on: powerup levels, the fill choice and mirroring, the pool.</summary>
 public class RulesWorldTests
@@ -129,5 +130,36 @@ public class RulesWorldTests
         Spawn2();
         Assert.Equal(3, Sparkles().Select(s => s.gameObject).Distinct().Count());
         Assert.Equal(pooled + 1, Sparkles(true).Length);
+    }
+
+    /// <summary>An up lane's car keeps driving up when the parkway speed changes; a turned van's doors swing from shut with no jump.</summary>
+    [Fact]
+    public void UpLaneTrafficDrivesUpAndTurnedVanDoorsSwingWithoutJumps()
+    {
+        using var game = MenuTests.Running();
+        GameObject lanes = new GameObject("UpLanes");
+        lanes.SetActive(false);
+        GameObject car = Field<GameObject>(Object.FindObjectOfType<VehicleManager>(), "lane2CarPrefab");
+        VehicleManager up = lanes.AddComponent<VehicleManager>().With("lane2DirectionDown", false, "lane3DirectionDown", false, "lane2CarPrefab", car, "lane3CarPrefab", car);
+        lanes.SetActive(true);
+        up.ParkwaySpeedUpdate(20f);
+        up.UpdateTick(1f);
+        Assert.True(Field<GameObject>(up, "lane2CarGo").transform.position.z > -40f);
+
+        PowerupManager.Instance.PowerupPickedUp(PowerupTypes.SHIELD);
+        GameObject van = Object.Instantiate(Field<GameObject>(SpawnManager.Instance, "vehicleDeliveryVanPrefab"), new Vector3(4f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f));
+        Transform door = van.GetComponentsInChildren<Transform>().Single(t => t.name == "DoorRight");
+        float Turn(Quaternion a, Quaternion b) => 2f * System.MathF.Acos(System.MathF.Min(1f, System.MathF.Abs(Quaternion.Dot(a, b)))) * Mathf.Rad2Deg;
+        Quaternion last = door.localRotation;
+        float most = 0f;
+        for (int frame = 0; frame < 180; frame++)
+        {
+            game.Do("wait 0.017");
+            most = System.MathF.Max(most, Turn(last, door.localRotation));
+            last = door.localRotation;
+        }
+
+        Assert.True(Turn(Quaternion.identity, last) > 80f);
+        Assert.True(most < 10f, most.ToString());
     }
 }
