@@ -316,6 +316,7 @@ public class Player : MonoBehaviour
             float ratio                         = (gameManager.Distance - jumpStartDistance) / jumpDistanceIncrementFactor;
             if(ratio >= 1)
             {
+                targetPosition.y        = 0f;
                 StopJumping();
             }
             else
@@ -403,7 +404,7 @@ public class Player : MonoBehaviour
                     mobileIsSwiping                 = true;
                 }
             }
-            else if(Input.GetTouch(0).phase == TouchPhase.Canceled)
+            else if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
             {
                 mobileIsSwiping             = false;
             }

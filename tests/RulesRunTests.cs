@@ -148,4 +148,26 @@ public class RulesRunTests
         Hit();
         Assert.NotNull(game.Text("WatchAdButton"));
     }
+
+    [Fact]
+    public void ATapDoesNotCountAsASwipeAndAJumpLandsOnTheGround()
+    {
+        using var game = MenuTests.Running();
+        void Touch(float x, TouchPhase phase)
+        {
+            Input.SetTouches(new Touch { position = new Vector2(x, 400f), phase = phase });
+            game.Do("wait 0.017");
+        }
+
+        // A tap, then a touch at another point: neither moves the runner.
+        Touch(540f, TouchPhase.Began);
+        Touch(540f, TouchPhase.Ended);
+        Touch(300f, TouchPhase.Began);
+        Input.SetTouches();
+        Assert.Equal(0, RunTests.Runner.CurrentLane);
+
+        PowerupManager.Instance.PowerupPickedUp(PowerupTypes.SHIELD);
+        game.Do("swipe up", "wait 2");
+        Assert.Equal(0f, RunTests.Runner.CameraFollowTransform.position.y);
+    }
 }
