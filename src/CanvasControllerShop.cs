@@ -156,8 +156,8 @@ public class CanvasControllerShop : CanvasController
 
         numCharacters = player.GetNumCharacters();
 
-        // Default until the player unlocks or browses to an unlocked character.
-        lastUnlockedCharacterId = "Bruce";
+        // The player's own character until the player unlocks or browses to an unlocked one.
+        lastUnlockedCharacterId = player.GetCurrentCharacterSettings().TextId;
     }
 
     /// <summary>

@@ -55,6 +55,14 @@ public class MenuTests
     }
 
     [Fact]
+    public void ClosingTheShopKeepsTheSavedCharacter()
+    {
+        using var game = new Game("Character", "Ava", "CharactersUnlocked", "Bruce|Ava");
+        game.Do("tap CanvasControllerMainMenu.ShopButton", "wait 1", Shop + "XButton", "wait 1");
+        Assert.Equal("Ava", Object.FindObjectOfType<Player>().GetCurrentCharacterSettings().TextId);
+    }
+
+    [Fact]
     public void SettingsSaveVolumesOpenTheCharacterShopAndSignOut()
     {
         using var game = new Game("SocialAutoLogIn", true, "MusicVolume", -3f);
