@@ -61,9 +61,13 @@ public class CameraManager : MonoBehaviour
     private void StartShaking()
     {
         // World positions are saved here but offsets are added as local positions, so the two
-        // match only while the shakers' parents sit at the origin without rotation or scale.
-        mainCameraPreShakePosition = cameraMainShakerTransform.position;
-        skyCameraPreShakePosition = cameraSkyShakerTransform.position;
+        // match only while the shakers' parents sit at the origin without rotation or scale. A
+        // shake that starts during another keeps the positions saved before the first.
+        if (!isShaking)
+        {
+            mainCameraPreShakePosition = cameraMainShakerTransform.position;
+            skyCameraPreShakePosition = cameraSkyShakerTransform.position;
+        }
         isShaking = true;
         shakeTimeRemaining = shakeDuration;
     }

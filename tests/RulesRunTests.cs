@@ -150,6 +150,19 @@ public class RulesRunTests
     }
 
     [Fact]
+    public void ASecondShakeDuringAShakeLeavesTheCameraWhereItWas()
+    {
+        using var game = MenuTests.Running();
+        Transform shaker = Object.FindObjectOfType<MainCameraController>().transform.parent;
+        Vector3 rest = shaker.position;
+        CameraManager.Instance.ShakeCameras();
+        game.Do("wait 0.05");
+        CameraManager.Instance.ShakeCameras();
+        game.Do("wait 0.5");
+        Assert.Equal(rest, shaker.position);
+    }
+
+    [Fact]
     public void ATapDoesNotCountAsASwipeAndAJumpLandsOnTheGround()
     {
         using var game = MenuTests.Running();
