@@ -44,8 +44,8 @@ public class PowerupHandlerMagnet : PowerupHandlerSo
     }
 
     /// <summary>
-    /// Runs from the frame-update event because usesFrameFixedUpdate subscribes it there, so
-    /// Time.deltaTime is the frame step.
+    /// Runs from the fixed-update event because usesFrameFixedUpdate subscribes it there, so
+    /// Time.deltaTime is the fixed step.
     /// </summary>
     protected override void FrameFixedUpdate()
     {
@@ -66,11 +66,10 @@ public class PowerupHandlerMagnet : PowerupHandlerSo
             var tempCoin = returnColls[i].GetComponent<ParkwayCollectable>();
             if (tempCoin != null)
             {
-                // In the last 0.28 seconds no new coins start moving; the return ends this step's
-                // loop, not just this coin.
-                if (TimeRemaining < 0.28f && !tempCoin.HasBeenMovedByMagnet) { return; }
+                // In the last 0.28 seconds no new coins start moving; coins already moving go on.
+                if (TimeRemaining < 0.28f && !tempCoin.HasBeenMovedByMagnet) { continue; }
 
-                if (tempCoin.isCollected) { return; }
+                if (tempCoin.isCollected) { continue; }
 
                 tempCoin.HasBeenMovedByMagnet = true;
                 tempCoin.transform.position = Vector3.MoveTowards(tempCoin.transform.position, magnetPullToTransform.transform.position, magnetSpeed * Time.deltaTime);

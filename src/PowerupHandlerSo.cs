@@ -80,7 +80,7 @@ public abstract class PowerupHandlerSo : ScriptableObject
         if (powerupCanvas == null) { powerupCanvas = CanvasControllerPowerups.Instance; }
 
         if (usesFrameUpdate) { powerupManager.FrameUpdateListeners += FrameUpdate; }
-        if (usesFrameFixedUpdate) { powerupManager.FrameUpdateListeners += FrameFixedUpdate; }
+        if (usesFrameFixedUpdate) { powerupManager.FixedFrameUpdateListeners += FrameFixedUpdate; }
         if (usesResetForNewGame) { powerupManager.ResetForNewGameListeners += ResetForNewGame; }
 
         hasEventHooks = true;
@@ -110,7 +110,7 @@ public abstract class PowerupHandlerSo : ScriptableObject
         if (hasEventHooks)
         {
             if (usesFrameUpdate) { powerupManager.FrameUpdateListeners -= FrameUpdate; }
-            if (usesFrameFixedUpdate) { powerupManager.FrameUpdateListeners -= FrameFixedUpdate; }
+            if (usesFrameFixedUpdate) { powerupManager.FixedFrameUpdateListeners -= FrameFixedUpdate; }
             if (usesResetForNewGame) { powerupManager.ResetForNewGameListeners -= ResetForNewGame; }
             hasEventHooks = false;
         }

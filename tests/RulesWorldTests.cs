@@ -132,6 +132,32 @@ public class RulesWorldTests
         Assert.Equal(pooled + 1, Sparkles(true).Length);
     }
 
+    [Fact]
+    public void MagnetPassesOverCollectedCoinsAndPullsTheRest()
+    {
+        using var game = MenuTests.Running();
+        ParkwayCollectable[] coins = Object.FindObjectsOfType<ParkwayCollectable>().Where(c => !c.name.StartsWith("Token") && !c.isCollected).ToArray();
+        ParkwayCollectable taken = coins[0], other = coins[coins.Length - 1];
+        RunTests.Collect(game, taken);
+        Assert.True(taken.isCollected);
+
+        PowerupManager.Instance.PowerupPickedUp(PowerupTypes.MAGNET);
+        Vector3 at = RunTests.Runner.CameraFollowTransform.position;
+        taken.transform.position = new Vector3(at.x, 0f, at.z + 5f);
+        other.transform.position = new Vector3(at.x + 4f, 0f, at.z + 10f);
+        game.Do("wait 0.05");
+        Assert.True(other.HasBeenMovedByMagnet);
+
+        // In its last 0.28 s the magnet starts no new coin, and goes on pulling the moving ones.
+        Field<PowerupHandlerSo[]>(PowerupManager.Instance, "allPowerupHandlers").Single(h => h.PowerupType == PowerupTypes.MAGNET).TimeRemaining = 0.2f;
+        ParkwayCollectable fresh = coins.First(c => !c.HasBeenMovedByMagnet && !c.isCollected);
+        fresh.transform.position = new Vector3(at.x - 4f, 0f, at.z + 10f);
+        Vector3 before = other.transform.localPosition;
+        game.Do("wait 0.05");
+        Assert.False(fresh.HasBeenMovedByMagnet);
+        Assert.NotEqual(before, other.transform.localPosition);
+    }
+
     /// <summary>An up lane's car keeps driving up when the parkway speed changes; a turned van's doors swing from shut with no jump.</summary>
     [Fact]
     public void UpLaneTrafficDrivesUpAndTurnedVanDoorsSwingWithoutJumps()
