@@ -236,8 +236,12 @@ public class UIManager : MonoBehaviour
                 break;
             case CanvasTypes.EXIT_APPLICATION_PROMPT:
                 exitApplicationCanvas.SimpleEnableDisableCanvas(activeOrFalse);
-                // Sets EXIT_APPLICATION whether the prompt is being shown or hidden.
-                gameManager.SetGameState(GameStates.EXIT_APPLICATION);
+                // Only showing the prompt sets EXIT_APPLICATION; hiding it leaves the state to the
+                // prompt's controller, which returns to the state it was opened from.
+                if (activeOrFalse)
+                {
+                    gameManager.SetGameState(GameStates.EXIT_APPLICATION);
+                }
                 break;
             case CanvasTypes.TUTORIAL:
                 tutorialCanvas.SimpleEnableDisableCanvas(activeOrFalse);
