@@ -116,10 +116,10 @@ public class CanvasControllerGameOver : CanvasController
                         leaderboardPreviewInputFieldPlaceholders[j].SetActive(false);
                         leaderboardPreviewInputFieldClickableImages[j].enabled = false;
                     }
-                    // j advances only for filled entries, keeping the three preview rows packed
-                    // from the top.
-                    j++;
                 }
+                // j advances for blank places too, so each of the three rows is set; blanks sort
+                // last, so filled rows stay packed from the top.
+                j++;
                 
                 
             }
