@@ -262,6 +262,7 @@ public class CanvasControllerTutorial : CanvasController
     {
         // Scroll out starts from the ending position, not from wherever a scroll-in was
         // interrupted.
+        instructionTimeMoved = 0f;
         instructionScrollIn = false;
         instructionScrollOut = true;
     }
