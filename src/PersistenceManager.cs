@@ -47,6 +47,11 @@ public class PersistenceManager : MonoBehaviour
     /// </summary>
     void PrefAlterationDetected()
     {
+        // A value read during another object's Awake is checked before Start has run.
+        if(gameManager == null)
+        {
+            gameManager                 = GameManager.Instance;
+        }
         gameManager.PrefsErrorDetected();
     }
 
