@@ -147,6 +147,8 @@ public class SocialManager : MonoBehaviour
 
         persistenceManager.SaveSocialAutoLogIn(false);
         persistenceManager.CommitPrefs();
+        // The next sign-in saves auto-login again and shows the leaderboard.
+        isInitialLogIn = true;
     }
 
     public void CheckLoginStatusOnLeaderboardCanvasClose()
@@ -154,6 +156,7 @@ public class SocialManager : MonoBehaviour
         if(IsLoggedIn && !Social.localUser.authenticated)
         {
             IsLoggedIn = false;
+            isInitialLogIn = true;
 
             persistenceManager.SaveSocialAutoLogIn(false);
             persistenceManager.CommitPrefs();
