@@ -74,6 +74,7 @@ public class PersistenceManager : MonoBehaviour
         ObscuredPrefs.DeleteKey("PowerupShieldLevel");
         ObscuredPrefs.DeleteKey("PowerupMagnetLevel");
         ObscuredPrefs.DeleteKey("PowerupMultiplierLevel");
+        ObscuredPrefs.DeleteKey("PowerupMultiplierValue");
         ObscuredPrefs.DeleteKey("MaxDistance");
         ObscuredPrefs.DeleteKey("MiActive");
         ObscuredPrefs.DeleteKey("MiCompleted");
@@ -92,6 +93,9 @@ public class PersistenceManager : MonoBehaviour
         ObscuredPrefs.DeleteKey("TokenHeapPurchases");
         ObscuredPrefs.DeleteKey("SocialAutoLogIn");
         ObscuredPrefs.DeleteKey("TutorialCompleted");
+        // The mission caches go too, so the next mission save is written.
+        savedMiActive                   = null;
+        savedMiCompleted                = null;
         CommitPrefs();
     }
 
