@@ -11,6 +11,7 @@ public class ParkwayPowerupPickup : ParkwayItem
     [SerializeField] private GameObject extraGoToDisableOnCollect;
 
     private MeshRenderer[] renderers;
+    private bool isCollected;
 
 
     #region private methods
@@ -39,10 +40,17 @@ public class ParkwayPowerupPickup : ParkwayItem
     }
 
     /// <summary>
-    /// There is no collected flag, so every entry into the trigger picks up the powerup again.
+    /// Only the first entry into the trigger picks up the powerup; the flag is cleared on disable.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
+        if (isCollected)
+        {
+            return;
+        }
+
+        isCollected = true;
+
         if (onTriggerSoundText != "")
         {
             AudioManager.Instance.PlaySound(onTriggerSoundText);
@@ -74,6 +82,8 @@ public class ParkwayPowerupPickup : ParkwayItem
     /// </summary>
     private void OnDisable()
     {
+        isCollected = false;
+
         if (renderers != null)
         {
             ReEnableRenderer();
