@@ -314,8 +314,7 @@ public class AudioManager : MonoBehaviour
             {
                 if (sounds[activeSounds[i].SoundArrayIndex].IsPlaying())
                 {
-                    IEnumerator fadeOut = FadeOutCo(activeSounds[i].SoundArrayIndex, fadeTime);
-                    StartCoroutine(fadeOut);
+                    StartCoroutine(FadeOutCo(activeSounds[i].SoundArrayIndex, fadeTime));
                     return;
                 }
             }
@@ -356,8 +355,7 @@ public class AudioManager : MonoBehaviour
         {
             if (activeSounds[i].Name == inName)
             {
-                IEnumerator fadeIn = FadeInCo(activeSounds[i].SoundArrayIndex, fadeTime);
-                StartCoroutine(fadeIn);
+                StartCoroutine(FadeInCo(activeSounds[i].SoundArrayIndex, fadeTime));
                 return;
             }
         }

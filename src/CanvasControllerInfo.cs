@@ -20,9 +20,7 @@ public class CanvasControllerInfo : CanvasController
     {
         string tempStore = " Android";
 
-        string returnString = "Version " + Application.version + tempStore;
-
-        versionText.text = returnString;
+        versionText.text = "Version " + Application.version + tempStore;
     }
 
 

@@ -323,8 +323,7 @@ public class Player : MonoBehaviour
             {
                 // Arc of sin(ratio * PI) * jumpHeight: 0 at take-off and landing, 1.4 at ratio
                 // 0.5.
-                float yAxis             = Mathf.Sin(ratio * Mathf.PI) * jumpHeight;
-                targetPosition.y        = yAxis;
+                targetPosition.y        = Mathf.Sin(ratio * Mathf.PI) * jumpHeight;
             }
         }
     }

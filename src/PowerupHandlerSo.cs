@@ -56,8 +56,7 @@ public abstract class PowerupHandlerSo : ScriptableObject
     protected virtual void CalculateAndUpdateUiProgressValue()
     {
         // Gives 1 at activation and falls to 0; with enabledTime 0 this divides by zero.
-        float tempAmount = TimeRemaining / enabledTime;
-        powerupCanvas.SetPowerupValueProgressValue(PowerupType, tempAmount);
+        powerupCanvas.SetPowerupValueProgressValue(PowerupType, TimeRemaining / enabledTime);
     }
 
     public virtual void ResetForNewGame()

@@ -18,9 +18,7 @@ public class RandomRotation : MonoBehaviour
         if (by90s)
         {
             // Integer Range excludes the upper bound, giving 0 to 3 for the four quarter turns.
-            var tempRotVal = Random.Range(0, 4);
-
-            switch (tempRotVal)
+            switch (Random.Range(0, 4))
             {
                 case 0:
                     tempYRotation = 0f;

@@ -36,11 +36,7 @@ public class Rotate3DObject : MonoBehaviour
         {
             return;
         }
-        var tempY = Time.deltaTime * speedY;
-        var tempX = Time.deltaTime * speedX;
-        var tempZ = Time.deltaTime * speedZ;
-        Vector3 newPosition = new Vector3(tempX, tempY, tempZ);
         // Values are degrees per second, scaled by frame time.
-        t.Rotate(newPosition);
+        t.Rotate(new Vector3(Time.deltaTime * speedX, Time.deltaTime * speedY, Time.deltaTime * speedZ));
     }
 }

@@ -37,8 +37,6 @@ public class Rotate3DX : MonoBehaviour
         {
             return;
         }
-        var tempX = Time.deltaTime * speedX;
-        Vector3 newPosition = new Vector3(tempX, 0f, 0f);
-        t.Rotate(newPosition);
+        t.Rotate(new Vector3(Time.deltaTime * speedX, 0f, 0f));
     }
 }

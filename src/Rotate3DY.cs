@@ -37,8 +37,6 @@ public class Rotate3DY : MonoBehaviour
         {
             return;
         }
-        var tempY = Time.deltaTime * speedY;
-        Vector3 newPosition = new Vector3(0f, tempY, 0f);
-        t.Rotate(newPosition);
+        t.Rotate(new Vector3(0f, Time.deltaTime * speedY, 0f));
     }
 }

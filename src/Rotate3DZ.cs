@@ -37,8 +37,6 @@ public class Rotate3DZ : MonoBehaviour
         {
             return;
         }
-        var tempZ = Time.deltaTime * speedZ;
-        Vector3 newPosition = new Vector3(0f, 0f, tempZ);
-        t.Rotate(newPosition);
+        t.Rotate(new Vector3(0f, 0f, Time.deltaTime * speedZ));
     }
 }

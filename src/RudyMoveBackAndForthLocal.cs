@@ -50,8 +50,7 @@ public class RudyMoveBackAndForthLocal : MonoBehaviour
         isWalking = true;
         isRotating = false;
         //Determine random start direction
-        var tempRandomStartDirection = Random.Range(0, 2);
-        if (tempRandomStartDirection == 0)
+        if (Random.Range(0, 2) == 0)
         {
             isMovingRight = true;
         }
@@ -61,14 +60,12 @@ public class RudyMoveBackAndForthLocal : MonoBehaviour
         }
 
         //Determine random start x
-        var tempRandomStartX = Random.Range(-3f, 3f);
-        this.transform.localPosition = new Vector3(tempRandomStartX, this.transform.localPosition.y, this.transform.localPosition.z);
+        this.transform.localPosition = new Vector3(Random.Range(-3f, 3f), this.transform.localPosition.y, this.transform.localPosition.z);
 
         // Speed is divided by ten, then scaled by 1 to 2 with game speed: an inSpeed of 50 at
         // ratio 0.5 gives 5 * 1.5 = 7.5.
         inSpeed /= 10f;
-        var tempRatio = 1 + Mathf.Clamp(gameManager.SpeedRatio, 0f, 1f);
-        adjustedMoveSpeed = inSpeed * tempRatio;
+        adjustedMoveSpeed = inSpeed * (1 + Mathf.Clamp(gameManager.SpeedRatio, 0f, 1f));
         // Facing-left is 90 degrees yaw and facing-right is -90, read back by eulerAngles as 270.
         facingLeftRotation = Quaternion.Euler(0f, 90f, 0f);
         facingRightRotation = Quaternion.Euler(0f, -90f, 0f);

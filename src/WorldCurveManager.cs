@@ -95,8 +95,7 @@ public class WorldCurveManager : MonoBehaviour
         else
             SetTargetBendY(-mag);
 
-        float speed = Random.Range(0.12f, 0.17f);
-        SetBendSpeedY(speed);
+        SetBendSpeedY(Random.Range(0.12f, 0.17f));
 
         middleWaitingTime = Random.Range(1f, 1.75f);
     }
