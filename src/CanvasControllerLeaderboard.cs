@@ -22,7 +22,7 @@ public class CanvasControllerLeaderboard : CanvasController
 
     private void PopulateLeaderBoard()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < LeaderboardManager.NumPlaces; i++)
         {
             LeaderboardEntry tempLeaderboardEntry = leaderboardManager.GetLeaderboardEntry(i);
 

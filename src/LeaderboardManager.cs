@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class LeaderboardManager : MonoBehaviour
 {
-    private const int NumPlaces = 10;
+    public const int NumPlaces = 10;
 
     private readonly LeaderboardEntry[] entries = new LeaderboardEntry[NumPlaces];
     private PersistenceManager persistenceManager;

@@ -1042,24 +1042,24 @@ public class SpawnManager : MonoBehaviour {
 		switch (currentTutorialStep) {
 			case TutorialSteps.MOVE_LEFT:
 				PutParkwayItem(bushMediumPrefab, parkwayToUse, new Vector3(0f, 0f, 95f), quatIdentity);
-				PutParkwayItem(woodBarrierWithLightPrefab, parkwayToUse, new Vector3(4f, 0f, 95f), quatIdentity);
+				PutParkwayItem(woodBarrierWithLightPrefab, parkwayToUse, new Vector3(RightLaneSpawnPos, 0f, 95f), quatIdentity);
 				PutParkwayItem(tutorialObjective, parkwayToUse, new Vector3(0f, 0f, 97f), quatIdentity);
 				break;
 			case TutorialSteps.MOVE_RIGHT:
-				PutParkwayItem(woodBarrierWithLightPrefab, parkwayToUse, new Vector3(-4f, 0f, 95f), quatIdentity);
-				PutParkwayItem(woodBarrierWithLightPrefab, parkwayToUse, new Vector3(4f, 0f, 95f), quatIdentity);
+				PutParkwayItem(woodBarrierWithLightPrefab, parkwayToUse, new Vector3(LeftLaneSpawnPos, 0f, 95f), quatIdentity);
+				PutParkwayItem(woodBarrierWithLightPrefab, parkwayToUse, new Vector3(RightLaneSpawnPos, 0f, 95f), quatIdentity);
 				PutParkwayItem(tutorialObjective, parkwayToUse, new Vector3(0f, 0f, 97f), quatIdentity);
 				break;
 			case TutorialSteps.JUMP:
 				PutParkwayItem(flowers2Prefab, parkwayToUse, new Vector3(0f, 0f, 95f), quatIdentity);
-				PutParkwayItem(spikesPrefab, parkwayToUse, new Vector3(-4f, 0f, 95f), quatIdentity);
-				PutParkwayItem(policeBikePrefab, parkwayToUse, new Vector3(4f, 0f, 95f), quatIdentity);
+				PutParkwayItem(spikesPrefab, parkwayToUse, new Vector3(LeftLaneSpawnPos, 0f, 95f), quatIdentity);
+				PutParkwayItem(policeBikePrefab, parkwayToUse, new Vector3(RightLaneSpawnPos, 0f, 95f), quatIdentity);
 				PutParkwayItem(tutorialObjective, parkwayToUse, new Vector3(0f, 0f, 97f), quatIdentity);
 				break;
 			case TutorialSteps.SLIDE:
 				PutParkwayItem(boomGatePrefab, parkwayToUse, new Vector3(0f, 0f, 95f), quatIdentity);
-				PutParkwayItem(boomGatePrefab, parkwayToUse, new Vector3(-4f, 0f, 95f), quatIdentity);
-				PutParkwayItem(boomGatePrefab, parkwayToUse, new Vector3(4f, 0f, 95f), quatIdentity);
+				PutParkwayItem(boomGatePrefab, parkwayToUse, new Vector3(LeftLaneSpawnPos, 0f, 95f), quatIdentity);
+				PutParkwayItem(boomGatePrefab, parkwayToUse, new Vector3(RightLaneSpawnPos, 0f, 95f), quatIdentity);
 				PutParkwayItem(tutorialObjective, parkwayToUse, new Vector3(0f, 0f, 97f), quatIdentity);
 				break;
 			case TutorialSteps.COMPLETED:
