@@ -27,8 +27,8 @@ public class AudioManager : MonoBehaviour
 
     void Awake()
     {
-        // The last instance to wake wins; other scripts read Instance in their Start, which runs
-        // after every Awake.
+        // The last instance to wake wins. The script execution order wakes this before the
+        // scripts that read Instance in their Awake; the others read it in Start.
         Instance = this;
     }
 
@@ -51,8 +51,7 @@ public class AudioManager : MonoBehaviour
 
         persistanceManager = PersistenceManager.Instance;
 
-        // The mixer takes these as exposed parameter values, so the stored music and effects
-        // settings are cast to whole numbers before being applied.
+        // The stored music and effects settings are cut to whole numbers before being applied.
         SetMasterVolume(1);
         SetBackgroundMusicVolume((int)persistanceManager.LoadMusicVolume());
         SetSoundEffectsVolume((int)persistanceManager.LoadSoundFXVolume());

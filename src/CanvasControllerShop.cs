@@ -248,7 +248,7 @@ public class CanvasControllerShop : CanvasController
         shieldUpgradeAmountText.text = powerupManager.GetShieldUpgradeAmount().ToString(CultureInfo.InvariantCulture);
         multiplierUpgradeAmountText.text = powerupManager.GetMultiplierUpgradeAmount().ToString(CultureInfo.InvariantCulture);
 
-        // Level 5 is the cap; at the cap the purchase button is hidden rather than tinted.
+        // Level 5 is the cap; at the cap the purchase button is hidden.
         if (shieldLevel == 5) shieldPurchaseButton.SetActive(false);
         else shieldPurchaseButton.SetActive(true);
 

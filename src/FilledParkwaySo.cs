@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Layout data for filling a level. Within each lane, the Objects, Positions and ExtraInfo arrays
-/// appear to be parallel, entry by entry.
+/// are parallel, entry by entry.
 /// </summary>
 [CreateAssetMenu(fileName = "New FilledParkwaySo", menuName = "FilledParkwaySo")]
 [System.Serializable]public class FilledParkwaySo : ScriptableObject
@@ -13,7 +13,7 @@ using UnityEngine;
     public string Notes;
 
     /// <summary>
-    /// Read elsewhere; nothing in this asset uses it.
+    /// When set, SpawnManager never mirrors this fill's sides.
     /// </summary>
     public bool StaticSides;
 

@@ -162,7 +162,7 @@ public class MissionManager : MonoBehaviour
 
     private void CreateAndPersistCompletedMissionsString()
     {
-        // With no completions the string stays null, and that null is what gets saved.
+        // With no completions the string stays null, which SaveMissionCompleted stores as "0".
         string missionsComplete = null;
         bool addVerticalBar = false;
 

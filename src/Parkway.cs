@@ -121,8 +121,8 @@ public class Parkway : MonoBehaviour
             int prevLastIndex = parkwayManager.LastParkwayIndex;
             RelocateToEnd();
 
-            // If the previous last segment has a higher index, it already moved this tick, so this
-            // segment is moved too to keep the spacing even.
+            // If the previous last segment has a higher index, it moves later this tick, so this
+            // segment takes this tick's step now to keep the spacing even.
             if (prevLastIndex > managerIndex)
             {
                 t.position += Vector3.forward * (-1f * deltaTime * Speed);

@@ -1111,7 +1111,7 @@ public class SpawnManager : MonoBehaviour {
 			float zVariance = Random.Range(-extraInfo, extraInfo);
 			PutParkwayItem(goAndExtraInfoType.Prefab, passedParkway, new Vector3(theSideX, 0f, (thePosition + zVariance)), quatIdentity);
 		} else if (goAndExtraInfoType.ExtraInfoType == ParkwayItemExtraInfoTypes.SPEED_VEHICLE) {
-			// Speed is negated, presumably so vehicles travel back along -Z toward the player.
+			// Speed is negated so vehicles travel back along -Z toward the player.
 			float carSpeed = extraInfo * -1f;
 			VehicleController vehicleController = PutParkwayItemAndReturnObject(goAndExtraInfoType.Prefab, passedParkway, new Vector3(theSideX, 0f, thePosition), quatIdentity).GetComponent<VehicleController>();
 			if (vehicleController != null) {
@@ -1196,8 +1196,8 @@ public class SpawnManager : MonoBehaviour {
 			}
 		}
 
-		// The fill's name and number are stored on the stretch for display or debugging only;
-		// placement does not read them back.
+		// The fill's name and number are stored on the stretch for the hit report; placement does
+		// not read them back.
 		passedParkway.FilledParkwaySoNameInfo = filledParkwaySOs[filledParkwaySOId].name;
 		passedParkway.FilledParkwayNumberInfo = parkwaysPopulated;
 

@@ -57,7 +57,7 @@ public class UIManager : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        // The main menu canvas starts disabled and is shown later through SetCanvasActive.
+        // The main menu canvas is shown at once, without the scale-in animation.
         mainMenuCanvas.EnableCanvas(false);
         // Gives leaderboard closing a state to return to even if it was never opened through this
         // method.
