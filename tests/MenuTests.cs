@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Jobs 10 to 18: shop, settings, info, pause, back key, saved data, audio, analytics, cheats.</summary>
+/// <summary>Shop, settings, info, pause, back key, saved data, audio, analytics, cheats.</summary>
 public class MenuTests
 {
     const string Shop = "tap CanvasControllerShop.";

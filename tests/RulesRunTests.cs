@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The rules the run's jobs rest on: mission saving, leaderboard placing, keep-going offers, camera shake, touches and landing.</summary>
+/// <summary>The rules a run rests on: mission saving, leaderboard placing, keep-going offers, camera shake, touches and landing.</summary>
 public class RulesRunTests
 {
     static string Saved(string key)

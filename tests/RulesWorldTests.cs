@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Rules the jobs rest on: powerup levels, the fill choice and mirroring, the pool, the magnet, traffic.</summary>
+/// <summary>Rules the world of a run rests on: powerup levels, the fill choice and mirroring, the pool, the magnet, traffic.</summary>
 public class RulesWorldTests
 {
     static T Field<T>(object o, string name) =>

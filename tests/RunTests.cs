@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 1 to 9 of the design, one test each, driven as a player drives the game.</summary>
+/// <summary>Start, tutorial, run, collecting, powerups, hits, game over, missions and leaderboard, driven as a player drives the game.</summary>
 public class RunTests
 {
     /// <summary>Runs the game a tenth of a second at a time until done holds; fails after the given seconds.</summary>
